@@ -11,6 +11,7 @@
  */
 namespace RailSim_Package_Manager
 {
+    using ICSharpCode.SharpZipLib;
     using ICSharpCode.SharpZipLib.Zip;
     using Microsoft.Win32;
     using Package_Manager.Properties;
