@@ -580,13 +580,13 @@ namespace RailSim_Package_Manager
 			this.finishedInfo2.Name = "finishedInfo2";
 			this.finishedInfo2.Size = new System.Drawing.Size(488, 23);
 			this.finishedInfo2.TabIndex = 22;
-			this.finishedInfo2.Text = "has been succesfully installed!";
+			this.finishedInfo2.Text = "";
 			this.finishedInfo2.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.finishedInfo1.Location = new System.Drawing.Point(8, 48);
 			this.finishedInfo1.Name = "finishedInfo1";
 			this.finishedInfo1.Size = new System.Drawing.Size(488, 23);
 			this.finishedInfo1.TabIndex = 21;
-			this.finishedInfo1.Text = "Package Name";
+			this.finishedInfo1.Text = "";
 			this.finishedInfo1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.button1.Location = new System.Drawing.Point(8, 208);
 			this.button1.Name = "button1";
@@ -2336,8 +2336,7 @@ namespace RailSim_Package_Manager
                     else
                     {
                         // Need to create Routes.xml
-                        this.createNewXML(rpkFileEntry, installDestination, rpkFileStream, rpkFileEntry.Name.Substring(0, rpkFileEntry.Name.Length - 16)
-                            + "Routes.xml", false);
+                        routeIDs = this.createNewXML(rpkFileEntry, installDestination, rpkFileStream, "\\Content\\Routes.xml", false);
                     }
                 }
 			}
@@ -3020,8 +3019,9 @@ namespace RailSim_Package_Manager
 		}
 
 		/// <summary>
-		/// Splits on backslashes, e.g. C:\A\b.txt gives C:, A and b.txt. A leading backslash gives
-		/// an empty first part, and a trailing one adds no empty last part.
+		/// Splits on backslashes and on the platform's directory separator, e.g. C:\A\b.txt gives
+		/// C:, A and b.txt. A leading separator gives an empty first part, and a trailing one adds
+		/// no empty last part.
 		/// </summary>
 		private string[] breakDownPath(string path)
 		{
@@ -3029,7 +3029,7 @@ namespace RailSim_Package_Manager
 			int num = 0;
 			for (int i = 0; i < path.Length; i++)
 			{
-				if (path[i].CompareTo('\\') == 0)
+				if (path[i].CompareTo('\\') == 0 || path[i] == Path.DirectorySeparatorChar)
 				{
 					array = this.addXMLLine(array, path.Substring(num, i - num));
 					num = i + 1;
