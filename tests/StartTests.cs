@@ -1,8 +1,4 @@
-using System;
-using System.Diagnostics;
 using System.IO;
-using System.Reflection;
-using System.Windows.Forms;
 using RailSim_Package_Manager;
 using Xunit;
 
@@ -15,12 +11,11 @@ namespace PackageManager.Tests
         [Fact]
         public void NoArgumentOpensOnTheIntroductionPage()
         {
-            using (Form1 form = new Form1(new string[0], false))
+            using (Form1 form = Ui.Open())
             {
-                form.Show();
-                Assert.True(Get<Panel>(form, "IntroductionPanel").Visible);
-                Assert.False(Get<Panel>(form, "InstallChoosePackagePanel").Visible);
-                Assert.False(Get<Panel>(form, "UninstallBrowsePackagesPanel").Visible);
+                Assert.True(Ui.Visible(form, "IntroductionPanel"));
+                Assert.False(Ui.Visible(form, "InstallChoosePackagePanel"));
+                Assert.False(Ui.Visible(form, "UninstallBrowsePackagesPanel"));
                 Assert.Equal("RailSim Package Manager", form.Text);
             }
         }
@@ -28,21 +23,58 @@ namespace PackageManager.Tests
         [Fact]
         public void AnArgumentThatIsNeitherAPackageNorAFlagExitsWithCode6()
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(Form1).Assembly.Location + "\" no-such-file.rpk");
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            using (Process process = Process.Start(start))
+            Assert.Equal(6, Game.RunProgram("no-such-file.rpk"));
+            Assert.Equal(6, Game.RunProgram("-Silent"));
+        }
+
+        [Fact]
+        public void UninstallFlagOpensOnTheRegistryFoldersInstalledPackages()
+        {
+            using (Game game = new Game())
             {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                Assert.Contains("FATAL_INVALID_ARGS", output);
-                Assert.Equal(6, process.ExitCode);
+                Ui.Open(Rpk.Standard(Path.Combine(game.Root, "Route1.rpk"))).Dispose();
+                using (Form1 form = Ui.Open("-Uninstall"))
+                {
+                    Assert.False(Ui.Visible(form, "IntroductionPanel"));
+                    Assert.True(Ui.Visible(form, "UninstallBrowsePackagesPanel"));
+                    var list = Ui.Get<System.Windows.Forms.CheckedListBox>(form, "uninstallPackagesListBox");
+                    Assert.Equal("Route1.inf", Assert.IsType<FileInfo>(Assert.Single(list.Items)).Name);
+                    Assert.False(Ui.Enabled(form, "nextUBrowsePackages"));
+                }
             }
         }
 
-        internal static T Get<T>(Form1 form, string field)
+        [Fact]
+        public void PackagePathsInstallAtOnceAndCreateRoutesXmlWhereThereIsNone()
         {
-            return (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            using (Game game = new Game())
+            {
+                File.Delete(game.File("Content/Routes.xml"));
+                using (Form1 form = Ui.Open(Rpk.Standard(Path.Combine(game.Root, "Route1.rpk"))))
+                {
+                    Assert.True(Ui.Visible(form, "InstallationPanel"));
+                    Assert.Equal("Installation Complete", Ui.Text(form, "CurrentInstallingFile"));
+                    Assert.True(Ui.Enabled(form, "nextiInstallation"));
+                }
+                Assert.Contains(Rpk.Route, game.Read("Content/Routes.xml"));
+                Assert.Empty(Directory.GetFiles(game.File("Content/Routes"), "*Routes.xml", SearchOption.AllDirectories));
+                Assert.StartsWith("IDNO 1\nID " + Rpk.Route, game.Read("PackageUninstallInfo/Route1.inf"));
+            }
+        }
+
+        [Fact]
+        public void NoButtonsInstallsEveryPackageAndExits()
+        {
+            using (Game game = new Game())
+            {
+                string first = Rpk.Standard(Path.Combine(game.Root, "Route1.rpk"));
+                string second = Rpk.Make(Path.Combine(game.Root, "Extra.rpk"), "\\Content\\Extra.txt", "extra\n");
+                Assert.Equal(0, Game.RunProgram("-NoButtons \"" + first + "\" \"" + second + "\""));
+                Assert.True(File.Exists(game.File("PackageUninstallInfo/Route1.inf")));
+                Assert.True(File.Exists(game.File("PackageUninstallInfo/Extra.inf")));
+                Assert.Equal("extra\n", game.Read("Content/Extra.txt"));
+                Assert.Contains(Rpk.Route, game.Read("Content/Routes.xml"));
+            }
         }
     }
 }
