@@ -930,8 +930,7 @@ namespace RailSim_Package_Manager
                     // Here the folder comes only from the registry, because a manual choice needs
                     // the UI.
                     String installDir = Form1.getRailSim();
-                    // When the registry lookup returns an empty string, neither branch runs,
-                    // nothing is installed, and the exit code stays at its default of 0.
+                    // An empty string from the registry lookup is treated like a missing folder.
                     if (installDir != "")
                     {
                         if (Directory.Exists(installDir))
@@ -953,6 +952,11 @@ namespace RailSim_Package_Manager
                             // before any package is touched.
                             Environment.Exit((int)eFatalErrorCodes.FATAL_NO_RAILSIM);
                         }
+                    }
+                    else
+                    {
+                        Console.WriteLine("FATAL_NO_RAILSIM");
+                        Environment.Exit((int)eFatalErrorCodes.FATAL_NO_RAILSIM);
                     }
                 }
                 else
@@ -1540,6 +1544,7 @@ namespace RailSim_Package_Manager
 			{
 				this.CurrentInstallingFile.ForeColor = Color.Black;
 				this.CurrentInstallingFile.Text = "";
+				this.install.Enabled = true;
                 this.install.Focus();
 			}
 			this.InstallationPanel.Visible = true;
@@ -2575,16 +2580,15 @@ namespace RailSim_Package_Manager
 				{
 					return new string[0];
 				}
-				// serz.exe is looked for first next to this program and then in the folder in the
-				// install box. Without it the merge stops and red text is left for the result
-				// page.
+				// serz.exe is looked for first next to this program and then in the install folder.
+				// Without it the merge stops and red text is left for the result page.
 				if (File.Exists(this.currentDirectory + "\\serz.exe"))
 				{
 					process.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
 				}
-				else if (File.Exists(this.installDirectoryLabelInstall.Text + "\\serz.exe"))
+				else if (File.Exists(installDestination + "\\serz.exe"))
 				{
-					process.StartInfo.FileName = this.installDirectoryLabelInstall.Text + "\\serz.exe";
+					process.StartInfo.FileName = installDestination + "\\serz.exe";
 				}
 				else
 				{
@@ -2647,6 +2651,8 @@ namespace RailSim_Package_Manager
                 {
                     Environment.Exit((int)eFatalErrorCodes.FATAL_NO_PERMISSION);
                 }
+				// In interactive mode the entry is skipped and the install goes on.
+				return new string[0];
 			}
 			int num = 0;
 			byte[] array4 = new byte[2];
@@ -2706,6 +2712,14 @@ namespace RailSim_Package_Manager
 					streamWriter.WriteLine(array2[array2.Length - 2]);
 					streamWriter.WriteLine(array2[array2.Length - 1]);
 				}
+				else
+				{
+					// An empty entry adds nothing, so the file is written back as it was read.
+					for (int m = 0; m < array2.Length; m++)
+					{
+						streamWriter.WriteLine(array2[m]);
+					}
+				}
 			}
 			finally
 			{
@@ -2727,9 +2741,9 @@ namespace RailSim_Package_Manager
 						process2.WaitForExit();
 					}
 				}
-				else if (File.Exists(this.installDirectoryLabelInstall.Text + "\\serz.exe"))
+				else if (File.Exists(installDestination + "\\serz.exe"))
 				{
-					process2.StartInfo.FileName = this.installDirectoryLabelInstall.Text + "\\serz.exe";
+					process2.StartInfo.FileName = installDestination + "\\serz.exe";
 					if (File.Exists(text5))
 					{
 						process2.Start();
@@ -2909,9 +2923,9 @@ namespace RailSim_Package_Manager
 						process.WaitForExit();
 					}
 				}
-				else if (File.Exists(this.installDirectoryLabelInstall.Text + "\\serz.exe"))
+				else if (File.Exists(installDestination + "\\serz.exe"))
 				{
-					process.StartInfo.FileName = this.installDirectoryLabelInstall.Text + "\\serz.exe";
+					process.StartInfo.FileName = installDestination + "\\serz.exe";
 					if (File.Exists(text))
 					{
 						process.Start();
@@ -3872,8 +3886,11 @@ namespace RailSim_Package_Manager
 		private void chooseUPackageEnter(object sender, KeyPressEventArgs e)
 		{
             // On any key press, selects or deselects the current item to match its checked state,
-            // so the highlight follows the check box.
-            this.uninstallPackagesListBox.SetSelected(this.uninstallPackagesListBox.SelectedIndex, this.uninstallPackagesListBox.GetItemChecked(this.uninstallPackagesListBox.SelectedIndex));
+            // so the highlight follows the check box. With no current item there is nothing to do.
+            if (this.uninstallPackagesListBox.SelectedIndex >= 0)
+            {
+                this.uninstallPackagesListBox.SetSelected(this.uninstallPackagesListBox.SelectedIndex, this.uninstallPackagesListBox.GetItemChecked(this.uninstallPackagesListBox.SelectedIndex));
+            }
 		}
 		
         #endregion

@@ -7,7 +7,7 @@ namespace PackageManager.Tests
     public class InstallWizardTests
     {
         [Fact]
-        public void InstallWizardInstallsThePackageThenBlocksItAsInstalled()
+        public void InstallWizardInstallsThePackageThenBlocksItAsInstalledButNotTheNextOne()
         {
             using (Game game = new Game())
             using (Form1 form = Ui.Open())
@@ -37,6 +37,13 @@ namespace PackageManager.Tests
                 Ui.Click(form, "NextIChooseDirectoryClick");
                 Assert.Equal("THIS PACKAGE IS ALREADY INSTALLED. PLEASE UNINSTALL IT FIRST", Ui.Text(form, "CurrentInstallingFile"));
                 Assert.False(Ui.Enabled(form, "install"));
+
+                Ui.Click(form, "PreviousiInstallationClick");
+                Ui.Click(form, "PreviousIChooseDirectoryClick");
+                Ui.Type(form, "sourceLabelChooseFile", Rpk.Make(Path.Combine(game.Root, "Extra.rpk"), "\\Content\\Extra.txt", "extra\n"));
+                Ui.Click(form, "NextIChoosePackageClick");
+                Ui.Click(form, "NextIChooseDirectoryClick");
+                Assert.True(Ui.Enabled(form, "install"));
             }
         }
 

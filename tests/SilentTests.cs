@@ -35,7 +35,37 @@ namespace PackageManager.Tests
         }
 
         [Fact]
-        public void SilentInstallFailsOnAMissingGameFolderOrACorruptRoutesXml()
+        public void SilentInstallFindsSerzInTheGameFolderWhenItIsNotBesideTheProgram()
+        {
+            using (Game game = new Game())
+            {
+                game.Write("Content/Routes/" + Rpk.Route + "/Scenarios.bin", Rpk.RecordSet(Rpk.Record("cScenarioProperties", Rpk.StockRoute)));
+                string rpk = Rpk.Standard(Path.Combine(game.Root, "Route1.rpk"));
+
+                Assert.Equal(0, Game.RunProgram("-Silent \"" + rpk + "\"", game.CopyProgram()));
+
+                string scenarios = game.Read("Content/Routes/" + Rpk.Route + "/Scenarios.bin");
+                Assert.Contains(Rpk.StockRoute, scenarios);
+                Assert.Contains(Rpk.Scenario1, scenarios);
+            }
+        }
+
+        [Fact]
+        public void SilentInstallOfAnEmptyRouteEntryKeepsTheRoutesXmlRecords()
+        {
+            using (Game game = new Game())
+            {
+                string rpk = Rpk.Make(Path.Combine(game.Root, "Empty.rpk"), Rpk.RouteFolder + "\\Route.xml", "", "\\Content\\Extra.txt", "extra\n");
+
+                Assert.Equal(0, Game.RunProgram("-Silent \"" + rpk + "\""));
+
+                Assert.Contains(Rpk.StockRoute, game.Read("Content/Routes.xml"));
+                Assert.Equal("extra\n", game.Read("Content/Extra.txt"));
+            }
+        }
+
+        [Fact]
+        public void SilentInstallFailsOnAMissingGameFolderOrRegistryEntryOrACorruptRoutesXml()
         {
             using (Game game = new Game())
             {
@@ -44,6 +74,9 @@ namespace PackageManager.Tests
                 Assert.Equal(3, Game.RunProgram("-Silent \"" + rpk + "\""));
 
                 Directory.Delete(game.Folder, true);
+                Assert.Equal(2, Game.RunProgram("-Silent \"" + rpk + "\""));
+
+                Directory.Delete(Path.Combine(game.Root, "registry"), true);
                 Assert.Equal(2, Game.RunProgram("-Silent \"" + rpk + "\""));
             }
         }

@@ -63,6 +63,29 @@ namespace PackageManager.Tests
         }
 
         [Fact]
+        public void PackagePathsInstallGoesOnWhenRoutesXmlCannotBeWritten()
+        {
+            using (Game game = new Game())
+            {
+                string routes = game.File("Content/Routes.xml");
+                Assert.Equal(0, Game.Run("chattr", "+i \"" + routes + "\""));
+                try
+                {
+                    using (Form1 form = Ui.Open(Rpk.Standard(Path.Combine(game.Root, "Route1.rpk"))))
+                    {
+                        Assert.Equal("Installation Complete", Ui.Text(form, "CurrentInstallingFile"));
+                    }
+                }
+                finally
+                {
+                    Game.Run("chattr", "-i \"" + routes + "\"");
+                }
+                Assert.DoesNotContain(Rpk.Route, game.Read("Content/Routes.xml"));
+                Assert.Equal("tree\n", game.Read("Content/Routes/" + Rpk.Route + "/Scenery/tree.txt"));
+            }
+        }
+
+        [Fact]
         public void NoButtonsInstallsEveryPackageAndExits()
         {
             using (Game game = new Game())

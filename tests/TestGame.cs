@@ -45,13 +45,27 @@ namespace PackageManager.Tests
             System.IO.File.WriteAllText(File(relative), text);
         }
 
-        /// <summary>Runs the built program with these arguments and returns its exit code.</summary>
-        public static int RunProgram(string arguments)
+        /// <summary>Runs the built program, or a copy of it in folder, and returns its exit code.</summary>
+        public static int RunProgram(string arguments, string folder = null)
         {
-            return Run("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PackageManager.exe") + "\" " + arguments);
+            return Run("mono", "\"" + Path.Combine(folder ?? AppDomain.CurrentDomain.BaseDirectory, "PackageManager.exe") + "\" " + arguments);
         }
 
-        private static int Run(string program, string arguments)
+        /// <summary>Copies the built program, without serz.exe, into a folder of this game's root.</summary>
+        public string CopyProgram()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Root, "program")).FullName;
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+            {
+                if (file.EndsWith(".dll") || Path.GetFileName(file).StartsWith("PackageManager.exe"))
+                {
+                    System.IO.File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+                }
+            }
+            return folder;
+        }
+
+        public static int Run(string program, string arguments)
         {
             ProcessStartInfo start = new ProcessStartInfo(program, arguments);
             start.UseShellExecute = false;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using RailSim_Package_Manager;
 using Xunit;
@@ -22,6 +23,7 @@ namespace PackageManager.Tests
                     Ui.Click(form, "NextUChooseDirectoryClick");
                     CheckedListBox list = Ui.Get<CheckedListBox>(form, "uninstallPackagesListBox");
                     Assert.Single(list.Items);
+                    typeof(Form1).GetMethod("chooseUPackageEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { list, new KeyPressEventArgs('a') });
                     list.SetItemChecked(0, true);
                     Assert.True(Ui.Enabled(form, "nextUBrowsePackages"));
                     Ui.Click(form, "NextUBrowsePackagesClick");
