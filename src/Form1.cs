@@ -1521,12 +1521,12 @@ namespace RailSim_Package_Manager
 				for (int i = 0; i < files.Length; i++)
 				{
 					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4));
-					Console.WriteLine(this.confirmInstallationFile.Text.Substring(0, this.confirmInstallationFile.Text.Length - 4));
-					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.confirmInstallationFile.Text.Substring(0, this.confirmInstallationFile.Text.Length - 4)));
+					Console.WriteLine(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4));
+					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4)));
 					// Strips the last four characters from both names and compares the rest, e.g.
 					// log Route1.inf and package Route1.rpk both give Route1, which marks the
 					// package as installed. Every log is compared, and one match is enough.
-					if (files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.confirmInstallationFile.Text.Substring(0, this.confirmInstallationFile.Text.Length - 4)) == 0)
+					if (files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4)) == 0)
 					{
 						flag = true;
 					}
@@ -2515,6 +2515,7 @@ namespace RailSim_Package_Manager
                 
                 Application.DoEvents();
 			}
+            rpkStream.Close();
             Console.WriteLine(flag);
             // Complete
 			installationProgressBar.Value = this.installationProgressBar.Maximum;
@@ -2806,6 +2807,7 @@ namespace RailSim_Package_Manager
 			catch (SharpZipBaseException)
 			{
 				Console.WriteLine("The RPK is corrupt and invalid");
+				zipInputStream.Close();
 				if (Form1.sIsSilentMode)
 				{
 					Console.WriteLine("FATAL_INVALID_RPK");
@@ -3673,19 +3675,19 @@ namespace RailSim_Package_Manager
 					this.removeXML(array6, this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes.xml", "\t\t<cRouteProperties d:id=\"", true);
 				}
 				this.uninstallProgressBar.Value = this.uninstallProgressBar.Maximum;
-				streamReader.Close();
 			}
+			streamReader.Close();
 			return 0;
 		}
 		
 		/// <summary>
 		/// Deletes the folder if it has no files and no subfolders, then repeats on its parent. A
 		/// chain of folders emptied by one deletion is thus removed up to the first folder that is
-		/// not empty.
+		/// not empty; the folder in the uninstall box itself is kept.
 		/// </summary>
 		private void delete(DirectoryInfo dir)
 		{
-			if (dir.FullName.CompareTo(this.uninstallDirectoryLabelInstall.Parent.Text) != 0)
+			if (dir.FullName.CompareTo(this.uninstallDirectoryLabelInstall.Text) != 0)
 			{
 				FileInfo[] files = dir.GetFiles();
 				DirectoryInfo[] directories = dir.GetDirectories();
