@@ -1518,15 +1518,17 @@ namespace RailSim_Package_Manager
 				DirectoryInfo directoryInfo = new DirectoryInfo(this.installDirectoryLabelInstall.Text + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION);
 				FileInfo[] files = directoryInfo.GetFiles();
 				Console.WriteLine(files.Length);
+				// The label's text has doubled ampersands, so the name is taken from the path box.
+				string packageName = this.getFileName(this.sourceLabelChooseFile.Text);
 				for (int i = 0; i < files.Length; i++)
 				{
 					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4));
-					Console.WriteLine(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4));
-					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4)));
+					Console.WriteLine(packageName.Substring(0, packageName.Length - 4));
+					Console.WriteLine(files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(packageName.Substring(0, packageName.Length - 4)));
 					// Strips the last four characters from both names and compares the rest, e.g.
 					// log Route1.inf and package Route1.rpk both give Route1, which marks the
 					// package as installed. Every log is compared, and one match is enough.
-					if (files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(this.getFileName(this.sourceLabelChooseFile.Text).Substring(0, this.getFileName(this.sourceLabelChooseFile.Text).Length - 4)) == 0)
+					if (files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(packageName.Substring(0, packageName.Length - 4)) == 0)
 					{
 						flag = true;
 					}
