@@ -2254,8 +2254,8 @@ namespace RailSim_Package_Manager
             // routeIDs holds the route IDs merged into Routes.xml. The two scenario arrays run in
             // parallel: index i pairs a scenario ID with a folder name.
             String[] routeIDs = new string[0];
-            String[] sScenarioIDs = new string[0];
-            String[] sScenarioRouteIDs = new string[0];
+            String[] scenarioIDs = new string[0];
+            String[] scenarioRouteIDs = new string[0];
 
             CurrentInstallingFile.Text = "Adding Game Framework";
             CurrentInstallingFile.Update();
@@ -2281,40 +2281,40 @@ namespace RailSim_Package_Manager
                     if (File.Exists(installDestination + "\\" + rpkFileEntry.Name.Substring(0, rpkFileEntry.Name.Length - 16) + "Scenarios.bin"))
                     {
                         // 1. Merge the scenario records into the existing Scenarios.xml
-                        string[] routeIDsTemp = this.addToXML(rpkFileEntry, installDestination, rpkFileStream, "\t\t<cScenarioProperties d:id=\"", rpkFileEntry.Name.Substring(0, rpkFileEntry.Name.Length - 16)
+                        string[] scenarioIDsTemp = this.addToXML(rpkFileEntry, installDestination, rpkFileStream, "\t\t<cScenarioProperties d:id=\"", rpkFileEntry.Name.Substring(0, rpkFileEntry.Name.Length - 16)
                                                             + "Scenarios.xml", true);
 
                         // Add Scenario Info to log file
-                        string[] scenarioRouteIDsTemp = new string[routeIDsTemp.Length];
+                        string[] scenarioRouteIDsTemp = new string[scenarioIDsTemp.Length];
                         // Takes the 36 characters that end one character before ScenarioInfo.xml,
                         // which is the name of the folder that directly holds the entry when that
                         // name is 36 characters long; e.g. \A\<36-character name>\ScenarioInfo.xml
                         // yields that name.
                         string currRouteID = rpkFileEntry.Name.Substring(rpkFileEntry.Name.Length - 53, 36);
-                        for (int i = 0; i < routeIDsTemp.Length; i++)
+                        for (int i = 0; i < scenarioIDsTemp.Length; i++)
                         {
                             // Every scenario ID from this entry is paired with the same folder
                             // name, which keeps the two arrays the same length.
                             scenarioRouteIDsTemp[i] = currRouteID;
                         }
-                        sScenarioIDs = this.concatenateLists(sScenarioIDs, routeIDsTemp);
-                        sScenarioRouteIDs = this.concatenateLists(sScenarioRouteIDs, scenarioRouteIDsTemp);
+                        scenarioIDs = this.concatenateLists(scenarioIDs, scenarioIDsTemp);
+                        scenarioRouteIDs = this.concatenateLists(scenarioRouteIDs, scenarioRouteIDsTemp);
                     }
                     else
                     {
                         // 2. File doesn't exist?  Create Scenarios.xml
-                        string[] routeIDsTemp = this.createNewXML(rpkFileEntry, installDestination, rpkFileStream, rpkFileEntry.Name.Substring(0,
+                        string[] scenarioIDsTemp = this.createNewXML(rpkFileEntry, installDestination, rpkFileStream, rpkFileEntry.Name.Substring(0,
                                 rpkFileEntry.Name.Length - 16) + "Scenarios.xml", true);
 
                         // Add Scenario Info to log file
-                        string[] scenarioRouteIDsTemp = new string[routeIDsTemp.Length];
+                        string[] scenarioRouteIDsTemp = new string[scenarioIDsTemp.Length];
                         string currRouteID = rpkFileEntry.Name.Substring(rpkFileEntry.Name.Length - 53, 36);
-                        for (int i = 0; i < routeIDsTemp.Length; i++)
+                        for (int i = 0; i < scenarioIDsTemp.Length; i++)
                         {
                             scenarioRouteIDsTemp[i] = currRouteID;
                         }
-                        sScenarioIDs = this.concatenateLists(sScenarioIDs, routeIDsTemp);
-                        sScenarioRouteIDs = this.concatenateLists(sScenarioRouteIDs, scenarioRouteIDsTemp);
+                        scenarioIDs = this.concatenateLists(scenarioIDs, scenarioIDsTemp);
+                        scenarioRouteIDs = this.concatenateLists(scenarioRouteIDs, scenarioRouteIDsTemp);
                     }
                 }
                 else if ((rpkFileEntry.Name.Length > 10) && (rpkFileEntry.Name.Substring(rpkFileEntry.Name.Length - 9, 9) == "Route.xml"))
@@ -2361,15 +2361,15 @@ namespace RailSim_Package_Manager
 			}
 
             // Scenario information to log file - how many scenarios are installed
-            Console.WriteLine("SCENARIOIDNO " + sScenarioIDs.Length);
-            installInformationFile.WriteLine("SCENARIOIDNO " + sScenarioIDs.Length);
-            for (int i = 0; i < sScenarioIDs.Length; i++)
+            Console.WriteLine("SCENARIOIDNO " + scenarioIDs.Length);
+            installInformationFile.WriteLine("SCENARIOIDNO " + scenarioIDs.Length);
+            for (int i = 0; i < scenarioIDs.Length; i++)
             {
-                Console.WriteLine("ID " + sScenarioIDs[i] + " " + sScenarioRouteIDs[i]);
+                Console.WriteLine("ID " + scenarioIDs[i] + " " + scenarioRouteIDs[i]);
                 // Each scenario line is ID, the 36-character scenario ID, a space and the
                 // 36-character folder name, 76 characters in all. uninstallPackage takes
                 // characters 3 to 38 and the last 36.
-                installInformationFile.WriteLine("ID " + sScenarioIDs[i] + " " + sScenarioRouteIDs[i]);
+                installInformationFile.WriteLine("ID " + scenarioIDs[i] + " " + scenarioRouteIDs[i]);
             }
 
             // Close the Package
@@ -2419,29 +2419,29 @@ namespace RailSim_Package_Manager
 					Console.WriteLine(rpkFileEntry.Name);
 
                     // If we don't have enough room for the full file name, display the last section and infer the first
-					string text = rpkFileEntry.Name;
+					string displayName = rpkFileEntry.Name;
 					// Long names are shortened for the status label. The last segment is kept,
 					// earlier segments are put in front of it, each with a leading backslash,
 					// while the result stays under 64 characters, and then ... is added at the
 					// start.
-					if (text.Length > 67)
+					if (displayName.Length > 67)
 					{
                         // Break down the String seperated by \ and trim as we need
-						string[] array = this.breakDownPath(text);
-						text = array[array.Length - 1];
-						for (int j = array.Length - 2; j >= 0; j--)
+						string[] pathParts = this.breakDownPath(displayName);
+						displayName = pathParts[pathParts.Length - 1];
+						for (int j = pathParts.Length - 2; j >= 0; j--)
 						{
-							if (text.Length + array[j].Length >= 64)
+							if (displayName.Length + pathParts[j].Length >= 64)
 							{
 								break;
 							}
-							text = "\\" + array[j] + text;
+							displayName = "\\" + pathParts[j] + displayName;
 						}
-						text = "..." + text;
+						displayName = "..." + displayName;
 					}
 
                     // Set the Install Panel Item to the current path (fully qualified)
-					this.CurrentInstallingFile.Text = "Installing " + text;
+					this.CurrentInstallingFile.Text = "Installing " + displayName;
 					this.CurrentInstallingFile.Update();
 
 					// Get the directory path for the current file we are extracting from the Package 
@@ -2469,47 +2469,47 @@ namespace RailSim_Package_Manager
 					{
 						Directory.CreateDirectory(installDestination + "\\" + fileDirectory);
 					}
-					if (!(fileName != string.Empty))
+					if (fileName == string.Empty)
 					{
                         // File name is blank - ignore - this is a dir add line perhaps??
-						continue;;
+						continue;
 					}
 
                     // Full destination path of the file
-					string text2 = installDestination + "\\" + rpkFileEntry.Name; ;
+					string destinationPath = installDestination + "\\" + rpkFileEntry.Name;
 					// An existing file is made writable and then kept as name.bak, unless a .bak
 					// already exists, in which case the file is deleted. The backup therefore
 					// holds the first version that was replaced, which uninstallPackage moves
 					// back.
-					if (File.Exists(text2))
+					if (File.Exists(destinationPath))
 					{
-						File.SetAttributes(text2, FileAttributes.Normal);
-						if (File.Exists(text2 + ".bak"))
+						File.SetAttributes(destinationPath, FileAttributes.Normal);
+						if (File.Exists(destinationPath + ".bak"))
 						{
-							File.Delete(text2);
+							File.Delete(destinationPath);
 						}
 						else
 						{
-							File.Move(text2, text2 + ".bak");
+							File.Move(destinationPath, destinationPath + ".bak");
 						}
 					}
 
 					// Create the new file by stream
-                    using (FileStream fileDestStream = File.Create(text2))
+                    using (FileStream fileDestStream = File.Create(destinationPath))
                     {
                         // Copies the current entry in 2048-byte chunks. ZipInputStream.Read
                         // returns 0 at the end of the current entry, not at the end of the
                         // archive.
-                        int num = 2048;
-                        byte[] array2 = new byte[2048];
+                        int bytesRead;
+                        byte[] buffer = new byte[2048];
                         for (; ; )
                         {
-                            num = rpkStream.Read(array2, 0, array2.Length);
-                            if (num <= 0)
+                            bytesRead = rpkStream.Read(buffer, 0, buffer.Length);
+                            if (bytesRead <= 0)
                             {
                                 break;
                             }
-                            fileDestStream.Write(array2, 0, num);
+                            fileDestStream.Write(buffer, 0, bytesRead);
                         }
                     }
 				}
@@ -2575,11 +2575,11 @@ namespace RailSim_Package_Manager
 			{
 				// Swaps the last three characters, so \...\Scenarios.xml names \...\Scenarios.bin.
 				// serz.exe is run on that file, with the path in quotes.
-				string text = installDestination + fileDetails.Substring(0, fileDetails.Length - 3) + "bin";
+				string binFile = installDestination + fileDetails.Substring(0, fileDetails.Length - 3) + "bin";
 				Process process = new Process();
 				process.StartInfo.CreateNoWindow = true;
-				process.StartInfo.Arguments = "\"" + text + "\"";
-				if (!File.Exists(text))
+				process.StartInfo.Arguments = "\"" + binFile + "\"";
+				if (!File.Exists(binFile))
 				{
 					return new string[0];
 				}
@@ -2599,7 +2599,7 @@ namespace RailSim_Package_Manager
 					this.finishedInfo2.Text = "was not successfully installed - serz.exe could not be located";
 					return new string[0];
 				}
-				if (File.Exists(text))
+				if (File.Exists(binFile))
 				{
 					process.Start();
 					// The .xml is read right after this, so the code waits for the process to
@@ -2608,25 +2608,25 @@ namespace RailSim_Package_Manager
 				}
 			}
 			Console.WriteLine(installDestination + fileDetails);
-			string[] array = new string[0];
+			string[] packageIDs = new string[0];
 			StreamReader streamReader = new StreamReader(installDestination + fileDetails);
-			string[] array2 = new string[0];
-			Form1.idLocation[] array3 = new Form1.idLocation[0];
-			string text2;
-			while ((text2 = streamReader.ReadLine()) != null)
+			string[] xmlLines = new string[0];
+			Form1.idLocation[] recordLocations = new Form1.idLocation[0];
+			string line;
+			while ((line = streamReader.ReadLine()) != null)
 			{
-				array2 = this.addXMLLine(array2, text2);
+				xmlLines = this.addXMLLine(xmlLines, line);
 			}
 			streamReader.Close();
-			string text3 = "\t\t\t\t\t<DevString d:type=\"cDeltaString\">";
-			for (int i = 3; i < array2.Length - 2; i++)
+			string devStringTag = "\t\t\t\t\t<DevString d:type=\"cDeltaString\">";
+			for (int i = 3; i < xmlLines.Length - 2; i++)
 			{
 				Application.DoEvents();
-				if (array2[i].Length > startTag.Length && array2[i].Substring(0, startTag.Length) == startTag)
+				if (xmlLines[i].Length > startTag.Length && xmlLines[i].Substring(0, startTag.Length) == startTag)
 				{
-					if (array2[i + 7].Substring(0, text3.Length) == text3)
+					if (xmlLines[i + 7].Substring(0, devStringTag.Length) == devStringTag)
 					{
-						array3 = this.addID(array3, array2[i + 7].Substring(text3.Length, 36), i);
+						recordLocations = this.addID(recordLocations, xmlLines[i + 7].Substring(devStringTag.Length, 36), i);
 					}
 					else
 					{
@@ -2634,17 +2634,17 @@ namespace RailSim_Package_Manager
 					}
 				}
 			}
-			if (array3.Length > 0)
+			if (recordLocations.Length > 0)
 			{
 				// The last record ends just before the two footer lines.
-				array3[array3.Length - 1].end = array2.Length - 3;
+				recordLocations[recordLocations.Length - 1].end = xmlLines.Length - 3;
 			}
 			Console.WriteLine(installDestination + fileDetails);
 			StreamWriter streamWriter = null;
 			try
 			{
 				// Opening the writer empties the file, so from here on the old records exist only
-				// in array2.
+				// in xmlLines.
 				streamWriter = new StreamWriter(installDestination + fileDetails);
 			}
 			catch (UnauthorizedAccessException)
@@ -2657,70 +2657,69 @@ namespace RailSim_Package_Manager
 				// In interactive mode the entry is skipped and the install goes on.
 				return new string[0];
 			}
-			int num = 0;
-			byte[] array4 = new byte[2];
+			byte[] header = new byte[2];
 			// The entry starts with a two-byte header whose first byte is the number of IDs, 0 to
 			// 255. That many 37-byte blocks follow, and the first 36 bytes of each block are the
 			// ID's characters.
-			num = zipFile.Read(array4, 0, array4.Length);
+			int bytesRead = zipFile.Read(header, 0, header.Length);
 			try
 			{
-				if (num > 0)
+				if (bytesRead > 0)
 				{
-					int num2 = (int)array4[0];
-					array = new string[num2];
-					for (int j = 0; j < num2; j++)
+					int idCount = header[0];
+					packageIDs = new string[idCount];
+					for (int j = 0; j < idCount; j++)
 					{
-						byte[] array5 = new byte[37];
-						num = zipFile.Read(array5, 0, array5.Length);
-						char[] array6 = new char[array5.Length - 1];
-						for (int k = 0; k < array6.Length; k++)
+						byte[] idBytes = new byte[37];
+						bytesRead = zipFile.Read(idBytes, 0, idBytes.Length);
+						char[] idChars = new char[idBytes.Length - 1];
+						for (int k = 0; k < idChars.Length; k++)
 						{
 							// Each byte becomes one char directly, so the IDs are read as
 							// single-byte text.
-							array6[k] = (char)array5[k];
+							idChars[k] = (char)idBytes[k];
 						}
-						array[j] = new string(array6);
+						packageIDs[j] = new string(idChars);
 					}
-					Form1.idLocation[] array7 = new Form1.idLocation[0];
-					for (int l = 0; l < array3.Length; l++)
+					Form1.idLocation[] keptRecords = new Form1.idLocation[0];
+					for (int l = 0; l < recordLocations.Length; l++)
 					{
 						// An existing record is kept only if its ID is not among the entry's IDs.
-						if (!this.contains(array, array3[l]))
+						if (!this.contains(packageIDs, recordLocations[l]))
 						{
-							array7 = this.addID(array7, array3[l]);
+							keptRecords = this.addID(keptRecords, recordLocations[l]);
 						}
 					}
 					// The rest of the entry is read as text and written after the kept records,
 					// with each line ended by CRLF.
-					StreamReader streamReader2 = new StreamReader(zipFile);
-					string text4 = "";
-					while (!streamReader2.EndOfStream)
+					StreamReader entryReader = new StreamReader(zipFile);
+					string newRecords = "";
+					while (!entryReader.EndOfStream)
 					{
-						text4 = text4 + streamReader2.ReadLine() + "\r\n";
+						newRecords = newRecords + entryReader.ReadLine() + "\r\n";
 					}
 					// Writes the header lines, then the kept records in their original order, then
 					// the new records, then the two footer lines.
-					streamWriter.WriteLine(array2[0]);
-					streamWriter.WriteLine(array2[1]);
-					streamWriter.WriteLine(array2[2]);
-					for (int m = 0; m < array7.Length; m++)
+					streamWriter.WriteLine(xmlLines[0]);
+					streamWriter.WriteLine(xmlLines[1]);
+					streamWriter.WriteLine(xmlLines[2]);
+					for (int m = 0; m < keptRecords.Length; m++)
 					{
-						for (int n = array7[m].start; n <= array7[m].end; n++)
+						for (int n = keptRecords[m].start; n <= keptRecords[m].end; n++)
 						{
-							streamWriter.WriteLine(array2[n]);
+							streamWriter.WriteLine(xmlLines[n]);
 						}
 					}
-					streamWriter.Write(text4);
-					streamWriter.WriteLine(array2[array2.Length - 2]);
-					streamWriter.WriteLine(array2[array2.Length - 1]);
+					streamWriter.Write(newRecords);
+					streamWriter.WriteLine(xmlLines[xmlLines.Length - 2]);
+					streamWriter.WriteLine(xmlLines[xmlLines.Length - 1]);
 				}
 				else
 				{
 					// An empty entry adds nothing, so the file is written back as it was read.
-					for (int m = 0; m < array2.Length; m++)
+					for (int m = 0; m < xmlLines.Length; m++)
 					{
-						streamWriter.WriteLine(array2[m]);
+						streamWriter.WriteLine(xmlLines[m]);
 					}
 				}
 			}
@@ -2731,26 +2730,26 @@ namespace RailSim_Package_Manager
 			if (scenario)
 			{
 				// After the rewritten .xml has been passed to serz.exe, the .xml is deleted.
-				string text5 = installDestination + fileDetails;
-				Process process2 = new Process();
-				process2.StartInfo.CreateNoWindow = true;
-				process2.StartInfo.Arguments = "\"" + text5 + "\"";
+				string xmlFile = installDestination + fileDetails;
+				Process process = new Process();
+				process.StartInfo.CreateNoWindow = true;
+				process.StartInfo.Arguments = "\"" + xmlFile + "\"";
 				if (File.Exists(this.currentDirectory + "\\serz.exe"))
 				{
-					process2.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
-					if (File.Exists(text5))
+					process.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
+					if (File.Exists(xmlFile))
 					{
-						process2.Start();
-						process2.WaitForExit();
+						process.Start();
+						process.WaitForExit();
 					}
 				}
 				else if (File.Exists(installDestination + "\\serz.exe"))
 				{
-					process2.StartInfo.FileName = installDestination + "\\serz.exe";
-					if (File.Exists(text5))
+					process.StartInfo.FileName = installDestination + "\\serz.exe";
+					if (File.Exists(xmlFile))
 					{
-						process2.Start();
-						process2.WaitForExit();
+						process.Start();
+						process.WaitForExit();
 					}
 				}
 				else
@@ -2758,12 +2757,12 @@ namespace RailSim_Package_Manager
 					this.finishedInfo2.ForeColor = Color.Red;
 					this.finishedInfo2.Text = "was not successfully installed - serz.exe could not be located";
 				}
-				if (File.Exists(text5))
+				if (File.Exists(xmlFile))
 				{
-					File.Delete(text5);
+					File.Delete(xmlFile);
 				}
 			}
-			return array;
+			return packageIDs;
 		}
 		
 		/// <summary>
@@ -2776,7 +2775,7 @@ namespace RailSim_Package_Manager
 		{
 			ZipInputStream zipInputStream = new ZipInputStream(File.OpenRead(rpk.FullName));
 			ZipEntry zipEntry;
-			string text = "";
+			string routeXml = "";
 			try
 			{
 				while ((zipEntry = zipInputStream.GetNextEntry()) != null)
@@ -2786,18 +2785,18 @@ namespace RailSim_Package_Manager
 						// Skipping count + 1 lines steps over the header and the ID blocks, on the
 						// assumption that each ends with a line break; e.g. a count of 2 skips 3
 						// lines.
-						int num = (int)(zipInputStream.ReadByte () + 1);
+						int linesToSkip = zipInputStream.ReadByte () + 1;
 						StreamReader streamReader = new StreamReader(zipInputStream);
-						string str;
-						while ((str = streamReader.ReadLine()) != null)
+						string line;
+						while ((line = streamReader.ReadLine()) != null)
 						{
-							if (num == 0)
+							if (linesToSkip == 0)
 							{
-								text = text + str + "\r\n";
+								routeXml = routeXml + line + "\r\n";
 							}
 							else
 							{
-								num--;
+								linesToSkip--;
 							}
 						}
 						streamReader.Close();
@@ -2818,13 +2817,13 @@ namespace RailSim_Package_Manager
 				return false;
 			}
 			bool result;
-			if (text.Length == 0)
+			if (routeXml.Length == 0)
 			{
 				result = true;
 			}
 			else
 			{
-				result = Form1.ValidateXMLFromString(text, eSchema.routesXSL);
+				result = Form1.ValidateXMLFromString(routeXml, eSchema.routesXSL);
 			}
 			return result;
 		}
@@ -2843,38 +2842,35 @@ namespace RailSim_Package_Manager
 				return new string[0];
 			}
 			Console.WriteLine(installDestination + fileDetails);
-			string[] array = new string[0];
+			string[] packageIDs = new string[0];
 			Console.WriteLine(installDestination + fileDetails);
 			FileInfo fileInfo = new FileInfo(installDestination + fileDetails);
-			bool flag = !Directory.Exists(fileInfo.DirectoryName);
-			if (flag)
+			if (!Directory.Exists(fileInfo.DirectoryName))
 			{
 				// The folder may not exist yet, because files are extracted only in the second
 				// pass.
 				Directory.CreateDirectory(fileInfo.DirectoryName);
 			}
 			StreamWriter streamWriter = new StreamWriter(installDestination + fileDetails);
-			int num = 0;
-			byte[] array2 = new byte[40];
-			byte[] array3 = new byte[2];
-			num = zipFile.Read(array3, 0, array3.Length);
+			byte[] block = new byte[40];
+			byte[] header = new byte[2];
+			int bytesRead = zipFile.Read(header, 0, header.Length);
 			try
 			{
-				bool flag2 = num > 0;
-				if (flag2)
+				if (bytesRead > 0)
 				{
-					int num2 = (int)array3[0];
-					array = new string[num2];
-					for (int i = 0; i < num2; i++)
+					int idCount = header[0];
+					packageIDs = new string[idCount];
+					for (int i = 0; i < idCount; i++)
 					{
-						byte[] array4 = new byte[37];
-						num = zipFile.Read(array4, 0, array4.Length);
-						char[] array5 = new char[array4.Length - 1];
-						for (int j = 0; j < array5.Length; j++)
+						byte[] idBytes = new byte[37];
+						bytesRead = zipFile.Read(idBytes, 0, idBytes.Length);
+						char[] idChars = new char[idBytes.Length - 1];
+						for (int j = 0; j < idChars.Length; j++)
 						{
-							array5[j] = (char)array4[j];
+							idChars[j] = (char)idBytes[j];
 						}
-						array[i] = new string(array5);
+						packageIDs[i] = new string(idChars);
 					}
 					streamWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
 					streamWriter.WriteLine("<cRecordSet xmlns:d=\"http://www.kuju.com/TnT/2003/Delta\" d:version=\"1.0\" d:id=\"356721456\">");
@@ -2882,27 +2878,27 @@ namespace RailSim_Package_Manager
 					// Copies in 40-byte blocks. A short final block is padded with spaces and ends
 					// with a line feed; e.g. a 25-byte read fills bytes 25 to 38 with spaces and
 					// byte 39 with \n.
-					while ((num = zipFile.Read(array2, 0, array2.Length)) > 0)
+					while ((bytesRead = zipFile.Read(block, 0, block.Length)) > 0)
 					{
 						Application.DoEvents();
-						if (num < 40)
+						if (bytesRead < 40)
 						{
-							for (int k = num; k < array2.Length - 1; k++)
+							for (int k = bytesRead; k < block.Length - 1; k++)
 							{
-								array2[k] = 32;
+								block[k] = 32;
 							}
-							array2[array2.Length - 1] = 10;
+							block[block.Length - 1] = 10;
 						}
-						char[] array6 = new char[array2.Length];
-						for (int l = 0; l < array2.Length; l++)
+						char[] blockChars = new char[block.Length];
+						for (int l = 0; l < block.Length; l++)
 						{
 							// Bytes are turned into chars one to one and echoed to the console as
 							// they are written.
-							array6[l] = (char) array2[l];
-							Console.Write(array6[l]);
+							blockChars[l] = (char)block[l];
+							Console.Write(blockChars[l]);
 						}
 						Console.WriteLine();
-						streamWriter.Write(array6);
+						streamWriter.Write(blockChars);
 					}
 					streamWriter.WriteLine("\t</Record>");
 					streamWriter.WriteLine("</cRecordSet>");
@@ -2914,14 +2910,14 @@ namespace RailSim_Package_Manager
 			}
 			if (scenario)
 			{
-				string text = installDestination + fileDetails;
+				string xmlFile = installDestination + fileDetails;
 				Process process = new Process();
 				process.StartInfo.CreateNoWindow = true;
-				process.StartInfo.Arguments = "\"" + text + "\"";
+				process.StartInfo.Arguments = "\"" + xmlFile + "\"";
 				if (File.Exists(this.currentDirectory + "\\serz.exe"))
 				{
 					process.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
-					if (File.Exists(text))
+					if (File.Exists(xmlFile))
 					{
 						process.Start();
 						process.WaitForExit();
@@ -2930,7 +2926,7 @@ namespace RailSim_Package_Manager
 				else if (File.Exists(installDestination + "\\serz.exe"))
 				{
 					process.StartInfo.FileName = installDestination + "\\serz.exe";
-					if (File.Exists(text))
+					if (File.Exists(xmlFile))
 					{
 						process.Start();
 						process.WaitForExit();
@@ -2941,12 +2937,12 @@ namespace RailSim_Package_Manager
 					this.finishedInfo2.ForeColor = Color.Red;
 					this.finishedInfo2.Text = "was not successfully installed - serz.exe could not be located";
 				}
-				if (File.Exists(text))
+				if (File.Exists(xmlFile))
 				{
-					File.Delete(text);
+					File.Delete(xmlFile);
 				}
 			}
-			return array;
+			return packageIDs;
 		}
 		
 		/// <summary>
@@ -2969,17 +2965,14 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private bool contains(string[] packageIDs, Form1.idLocation id)
 		{
-			bool result;
 			for (int i = 0; i < packageIDs.Length; i++)
 			{
 				if (packageIDs[i] == id.id)
 				{
-					result = true;
-					return result;
+					return true;
 				}
 			}
-			result = false;
-			return result;
+			return false;
 		}
 		
 		/// <summary>
@@ -2995,10 +2988,7 @@ namespace RailSim_Package_Manager
 			}
 			for (int i = 0; i < ids.Length; i++)
 			{
-				Form1.idLocation[] array2 = array;
-				int num = i;
-				Form1.idLocation idLocation = ids[i];
-				array2[num] = idLocation;
+				array[i] = ids[i];
 			}
 			// end stays 0 until the next record or the caller fills it in.
 			array[array.Length - 1] = default(Form1.idLocation);
@@ -3015,10 +3005,7 @@ namespace RailSim_Package_Manager
 			Form1.idLocation[] array = new Form1.idLocation[revisedIDLocation.Length + 1];
 			for (int i = 0; i < revisedIDLocation.Length; i++)
 			{
-				Form1.idLocation[] array2 = array;
-				int num = i;
-				Form1.idLocation idLocation = revisedIDLocation[i];
-				array2[num] = idLocation;
+				array[i] = revisedIDLocation[i];
 			}
 			array[array.Length - 1] = id;
 			return array;
@@ -3043,21 +3030,21 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private string[] breakDownPath(string path)
 		{
-			string[] array = new string[0];
-			int num = 0;
+			string[] parts = new string[0];
+			int segmentStart = 0;
 			for (int i = 0; i < path.Length; i++)
 			{
 				if (path[i].CompareTo('\\') == 0 || path[i] == Path.DirectorySeparatorChar)
 				{
-					array = this.addXMLLine(array, path.Substring(num, i - num));
-					num = i + 1;
+					parts = this.addXMLLine(parts, path.Substring(segmentStart, i - segmentStart));
+					segmentStart = i + 1;
 				}
 			}
-			if (num < path.Length)
+			if (segmentStart < path.Length)
 			{
-				array = this.addXMLLine(array, path.Substring(num, path.Length - num));
+				parts = this.addXMLLine(parts, path.Substring(segmentStart, path.Length - segmentStart));
 			}
-			return array;
+			return parts;
 		}
 
         #endregion
