@@ -3469,38 +3469,38 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private void uninstallPackages()
 		{
-			FileInfo[] array = new FileInfo[this.UninstallationList.Items.Count];
-			for (int i = 0; i < array.Length; i++)
+			FileInfo[] logFiles = new FileInfo[this.UninstallationList.Items.Count];
+			for (int i = 0; i < logFiles.Length; i++)
 			{
 				// The items are the FileInfo objects that findPackages added, so the cast holds.
-				array[i] = (FileInfo)this.UninstallationList.Items[i];
+				logFiles[i] = (FileInfo)this.UninstallationList.Items[i];
 			}
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < logFiles.Length; j++)
 			{
 				this.uninstallProgressBar.Value = 0;
-				string text = array[j].Name;
-				if (text.Length > 67)
+				string displayName = logFiles[j].Name;
+				if (displayName.Length > 67)
 				{
-					string[] array2 = this.breakDownPath(text);
-					text = array2[array2.Length - 1];
-					for (int k = array2.Length - 2; k >= 0; k--)
+					string[] pathParts = this.breakDownPath(displayName);
+					displayName = pathParts[pathParts.Length - 1];
+					for (int k = pathParts.Length - 2; k >= 0; k--)
 					{
-						if (text.Length + array2[k].Length >= 64)
+						if (displayName.Length + pathParts[k].Length >= 64)
 						{
 							break;
 						}
-						text = "\\" + array2[k] + text;
+						displayName = "\\" + pathParts[k] + displayName;
 					}
-					text = "..." + text;
+					displayName = "..." + displayName;
 				}
-				this.uninstallInfoLabel.Text = "Uninstalling " + array[j].Name;
+				this.uninstallInfoLabel.Text = "Uninstalling " + logFiles[j].Name;
 				this.uninstallInfoLabel.Update();
-                this.uninstallPackage(array[j]);
+                this.uninstallPackage(logFiles[j]);
                 // Blueprints.pak files are removed from the folder in the install box after every
                 // package.
                 DeleteAllBlueprintsPak(this.installDirectoryLabelInstall.Text);
 				// Deleting the log removes the package from future package lists.
-				array[j].Delete();
+				logFiles[j].Delete();
 			}
 			Console.WriteLine();
 			Console.WriteLine(this.uninstallDirectoryLabelInstall.Text + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION);
@@ -3535,133 +3535,133 @@ namespace RailSim_Package_Manager
 		private int uninstallPackage(FileInfo uninstallInfo)
 		{
 			StreamReader streamReader = new StreamReader(uninstallInfo.FullName);
-			string text = streamReader.ReadLine();
-			if (text != null)
+			string line = streamReader.ReadLine();
+			if (line != null)
 			{
-				int num = 0;
-				string[] array = new string[0];
+				int idCount = 0;
+				string[] routeIDs = new string[0];
 				// The IDNO section is optional when reading, but a count line and the file list
 				// are expected after whatever sections are present.
-				if (text.Substring(0, 5) == "IDNO ")
+				if (line.Substring(0, 5) == "IDNO ")
 				{
-					num = int.Parse(text.Substring(5, text.Length - 5));
-					for (int i = 0; i < num; i++)
+					idCount = int.Parse(line.Substring(5, line.Length - 5));
+					for (int i = 0; i < idCount; i++)
 					{
-						text = streamReader.ReadLine();
-						if (text.Substring(0, 3) == "ID ")
+						line = streamReader.ReadLine();
+						if (line.Substring(0, 3) == "ID ")
 						{
 							// Takes everything after "ID " as the route ID.
-							array = this.addXMLLine(array, text.Substring(3, text.Length - 3));
+							routeIDs = this.addXMLLine(routeIDs, line.Substring(3, line.Length - 3));
 						}
 					}
-					text = streamReader.ReadLine();
+					line = streamReader.ReadLine();
 					Console.WriteLine("ID FOUND");
 				}
-				if (text.Substring(0, 13) == "SCENARIOIDNO ")
+				if (line.Substring(0, 13) == "SCENARIOIDNO ")
 				{
-					num = int.Parse(text.Substring(13, text.Length - 13));
-					string[] array2 = new string[0];
-					string[] array3 = new string[0];
-					for (int j = 0; j < num; j++)
+					idCount = int.Parse(line.Substring(13, line.Length - 13));
+					string[] scenarioIDs = new string[0];
+					string[] scenarioRouteIDs = new string[0];
+					for (int j = 0; j < idCount; j++)
 					{
-						text = streamReader.ReadLine();
-						if (text.Substring(0, 3) == "ID ")
+						line = streamReader.ReadLine();
+						if (line.Substring(0, 3) == "ID ")
 						{
 							// Scenario lines are ID, the 36-character scenario ID, a space and the
 							// 36-character folder name; the folder name is taken from the end of
 							// the line.
-							array2 = this.addXMLLine(array2, text.Substring(3, 36));
-							array3 = this.addXMLLine(array3, text.Substring(text.Length - 36, 36));
+							scenarioIDs = this.addXMLLine(scenarioIDs, line.Substring(3, 36));
+							scenarioRouteIDs = this.addXMLLine(scenarioRouteIDs, line.Substring(line.Length - 36, 36));
 						}
 					}
-					if (array2.Length > 0)
+					if (scenarioIDs.Length > 0)
 					{
-						string text2 = array3[0];
-						string[] array4 = new string[0];
-						for (int k = 0; k < array2.Length; k++)
+						string currentRouteID = scenarioRouteIDs[0];
+						string[] collectedScenarioIDs = new string[0];
+						for (int k = 0; k < scenarioIDs.Length; k++)
 						{
-							array4 = this.addXMLLine(array4, array2[k]);
+							collectedScenarioIDs = this.addXMLLine(collectedScenarioIDs, scenarioIDs[k]);
 							// Calls removeXML whenever the next pair names a different folder, and
 							// after the last pair, passing the scenario IDs collected so far. For
 							// example, the pairs (s1,F1), (s2,F1), (s3,F2) call it for F1 after s2
 							// and for F2 after s3.
-							if ((k < array2.Length - 1 && text2 != array3[k + 1]) || k == array2.Length - 1)
+							if ((k < scenarioIDs.Length - 1 && currentRouteID != scenarioRouteIDs[k + 1]) || k == scenarioIDs.Length - 1)
 							{
 								// The scenario file is found at Content\Routes\<folder
 								// name>\Scenarios.xml under the uninstall box's path.
-								this.removeXML(array4, this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes\\" + text2 + "\\Scenarios.xml", "\t\t<cScenarioProperties d:id=\"", false);
-								if (k < array2.Length - 1)
+								this.removeXML(collectedScenarioIDs, this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes\\" + currentRouteID + "\\Scenarios.xml", "\t\t<cScenarioProperties d:id=\"", false);
+								if (k < scenarioIDs.Length - 1)
 								{
-									text2 = array3[k + 1];
+									currentRouteID = scenarioRouteIDs[k + 1];
 								}
 							}
 						}
 					}
-					text = streamReader.ReadLine();
+					line = streamReader.ReadLine();
 					Console.WriteLine("SCENARIOID FOUND");
 				}
 				// The line after the sections is the entry count that installPackage wrote; the
 				// bar's maximum is that count plus one.
-				this.uninstallProgressBar.Maximum = int.Parse(text) + 1;
-				int num2 = 1;
-				string text3;
-				while ((text3 = streamReader.ReadLine()) != null)
+				this.uninstallProgressBar.Maximum = int.Parse(line) + 1;
+				int entryNumber = 1;
+				string filePath;
+				while ((filePath = streamReader.ReadLine()) != null)
 				{
 					// Paths that no longer exist, and logged directory entries, only advance the
 					// bar.
-					if (File.Exists(text3))
+					if (File.Exists(filePath))
 					{
-						string text4 = text3;
+						string displayName = filePath;
 						// Same shortening as during install, with 65 and 62 as the limits.
-						if (text4.Length > 65)
+						if (displayName.Length > 65)
 						{
-							string[] array5 = this.breakDownPath(text4);
-							text4 = array5[array5.Length - 1];
-							for (int l = array5.Length - 2; l >= 0; l--)
+							string[] pathParts = this.breakDownPath(displayName);
+							displayName = pathParts[pathParts.Length - 1];
+							for (int l = pathParts.Length - 2; l >= 0; l--)
 							{
-								if (text4.Length + array5[l].Length >= 62)
+								if (displayName.Length + pathParts[l].Length >= 62)
 								{
 									break;
 								}
-								text4 = "\\" + array5[l] + text4;
+								displayName = "\\" + pathParts[l] + displayName;
 							}
-							text4 = "..." + text4;
+							displayName = "..." + displayName;
 						}
-						this.CurrentUninstallingFile.Text = "Uninstalling " + text4;
+						this.CurrentUninstallingFile.Text = "Uninstalling " + displayName;
 						this.CurrentUninstallingFile.Update();
-						this.uninstallProgressBar.Value = num2;
-						FileInfo fileInfo = new FileInfo(text3);
+						this.uninstallProgressBar.Value = entryNumber;
+						FileInfo fileInfo = new FileInfo(filePath);
 						DirectoryInfo directory = fileInfo.Directory;
 						fileInfo.Delete();
 						// If the install kept a backup, the backup is moved back to the original
 						// name after the package's copy is deleted.
-						if (File.Exists(text3 + ".bak"))
+						if (File.Exists(filePath + ".bak"))
 						{
-							File.Move(text3 + ".bak", text3);
+							File.Move(filePath + ".bak", filePath);
 						}
 						// Removes the file's folder, and any parents left empty, after the file is
 						// gone.
 						this.delete(directory);
 					}
-					this.uninstallProgressBar.Value = num2;
+					this.uninstallProgressBar.Value = entryNumber;
 					this.uninstallProgressBar.Update();
 					Application.DoEvents();
-					num2++;
+					entryNumber++;
 				}
-				if (array.Length > 0)
+				if (routeIDs.Length > 0)
 				{
-					string[] array6 = new string[0];
-					for (int m = 0; m < array.Length; m++)
+					string[] removedRouteIDs = new string[0];
+					for (int m = 0; m < routeIDs.Length; m++)
 					{
 						// A route ID is removed from Routes.xml only if its folder
 						// Content\Routes\<ID> no longer exists, i.e. deleting the package's files
 						// emptied that folder and it was removed.
-						if (!Directory.Exists(this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes\\" + array[m]))
+						if (!Directory.Exists(this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes\\" + routeIDs[m]))
 						{
-							array6 = this.addXMLLine(array6, array[m]);
+							removedRouteIDs = this.addXMLLine(removedRouteIDs, routeIDs[m]);
 						}
 					}
-					this.removeXML(array6, this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes.xml", "\t\t<cRouteProperties d:id=\"", true);
+					this.removeXML(removedRouteIDs, this.uninstallDirectoryLabelInstall.Text + "\\Content\\Routes.xml", "\t\t<cRouteProperties d:id=\"", true);
 				}
 				this.uninstallProgressBar.Value = this.uninstallProgressBar.Maximum;
 			}
@@ -3700,16 +3700,16 @@ namespace RailSim_Package_Manager
 		/// then deleted. If no records would remain, the file is not rewritten and the matching
 		/// .bin is deleted instead.
 		/// </summary>
-		private void removeXML(string[] packageIDs, string uninstallDirectory, string startTag, bool route)
+		private void removeXML(string[] packageIDs, string xmlFile, string startTag, bool route)
 		{
 			if (!route)
 			{
 				// Swaps xml for bin in the last three characters to get the file that serz.exe is
 				// run on.
-				string text = uninstallDirectory.Substring(0, uninstallDirectory.Length - 3) + "bin";
+				string binFile = xmlFile.Substring(0, xmlFile.Length - 3) + "bin";
 				Process process = new Process();
 				process.StartInfo.CreateNoWindow = true;
-				process.StartInfo.Arguments = "\"" + text + "\"";
+				process.StartInfo.Arguments = "\"" + binFile + "\"";
 				if (File.Exists(this.currentDirectory + "\\serz.exe"))
 				{
 					process.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
@@ -3726,33 +3726,33 @@ namespace RailSim_Package_Manager
 					// shows the red message.
 					return;
 				}
-				if (File.Exists(text))
+				if (File.Exists(binFile))
 				{
 					process.Start();
 					process.WaitForExit();
 				}
 			}
-			Console.WriteLine(uninstallDirectory);
+			Console.WriteLine(xmlFile);
 			// A missing XML file means nothing is removed.
-			if (File.Exists(uninstallDirectory))
+			if (File.Exists(xmlFile))
 			{
-				StreamReader streamReader = new StreamReader(uninstallDirectory);
-				string[] array = new string[0];
-				Form1.idLocation[] array2 = new Form1.idLocation[0];
-				string text2;
-				while ((text2 = streamReader.ReadLine()) != null)
+				StreamReader streamReader = new StreamReader(xmlFile);
+				string[] xmlLines = new string[0];
+				Form1.idLocation[] recordLocations = new Form1.idLocation[0];
+				string line;
+				while ((line = streamReader.ReadLine()) != null)
 				{
-					array = this.addXMLLine(array, text2);
+					xmlLines = this.addXMLLine(xmlLines, line);
 				}
 				streamReader.Close();
-				string text3 = "\t\t\t\t\t<DevString d:type=\"cDeltaString\">";
-				for (int i = 3; i < array.Length - 2; i++)
+				string devStringTag = "\t\t\t\t\t<DevString d:type=\"cDeltaString\">";
+				for (int i = 3; i < xmlLines.Length - 2; i++)
 				{
-					if (array[i].Length > startTag.Length && array[i].Substring(0, startTag.Length) == startTag)
+					if (xmlLines[i].Length > startTag.Length && xmlLines[i].Substring(0, startTag.Length) == startTag)
 					{
-						if (array[i + 7].Substring(0, text3.Length) == text3)
+						if (xmlLines[i + 7].Substring(0, devStringTag.Length) == devStringTag)
 						{
-							array2 = this.addID(array2, array[i + 7].Substring(text3.Length, 36), i);
+							recordLocations = this.addID(recordLocations, xmlLines[i + 7].Substring(devStringTag.Length, 36), i);
 						}
 						else
 						{
@@ -3760,48 +3760,47 @@ namespace RailSim_Package_Manager
 						}
 					}
 				}
-				if (array2.Length > 0)
+				if (recordLocations.Length > 0)
 				{
-					array2[array2.Length - 1].end = array.Length - 3;
+					recordLocations[recordLocations.Length - 1].end = xmlLines.Length - 3;
 				}
-				Form1.idLocation[] array3 = new Form1.idLocation[0];
-				for (int j = 0; j < array2.Length; j++)
+				Form1.idLocation[] keptRecords = new Form1.idLocation[0];
+				for (int j = 0; j < recordLocations.Length; j++)
 				{
-					if (!this.contains(packageIDs, array2[j]))
+					if (!this.contains(packageIDs, recordLocations[j]))
 					{
-						array3 = this.addID(array3, array2[j]);
+						keptRecords = this.addID(keptRecords, recordLocations[j]);
 					}
 				}
 				// The file is rewritten only when at least one record is kept.
-				if (array3.Length > 0)
+				if (keptRecords.Length > 0)
 				{
-					StreamWriter streamWriter = new StreamWriter(uninstallDirectory);
-					streamWriter.WriteLine(array[0]);
-					streamWriter.WriteLine(array[1]);
-					streamWriter.WriteLine(array[2]);
-					for (int k = 0; k < array3.Length; k++)
+					StreamWriter streamWriter = new StreamWriter(xmlFile);
+					streamWriter.WriteLine(xmlLines[0]);
+					streamWriter.WriteLine(xmlLines[1]);
+					streamWriter.WriteLine(xmlLines[2]);
+					for (int k = 0; k < keptRecords.Length; k++)
 					{
-						for (int l = array3[k].start; l <= array3[k].end; l++)
+						for (int l = keptRecords[k].start; l <= keptRecords[k].end; l++)
 						{
-							streamWriter.WriteLine(array[l]);
+							streamWriter.WriteLine(xmlLines[l]);
 						}
 					}
-					streamWriter.WriteLine(array[array.Length - 2]);
-					streamWriter.WriteLine(array[array.Length - 1]);
+					streamWriter.WriteLine(xmlLines[xmlLines.Length - 2]);
+					streamWriter.WriteLine(xmlLines[xmlLines.Length - 1]);
 					streamWriter.Close();
 					if (!route)
 					{
-						string text4 = uninstallDirectory;
-						Process process2 = new Process();
-						process2.StartInfo.CreateNoWindow = true;
-						process2.StartInfo.Arguments = "\"" + text4 + "\"";
+						Process process = new Process();
+						process.StartInfo.CreateNoWindow = true;
+						process.StartInfo.Arguments = "\"" + xmlFile + "\"";
 						if (File.Exists(this.currentDirectory + "\\serz.exe"))
 						{
-							process2.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
+							process.StartInfo.FileName = this.currentDirectory + "\\serz.exe";
 						}
 						else if (File.Exists(this.installDirectoryLabelInstall.Text + "\\serz.exe"))
 						{
-							process2.StartInfo.FileName = this.installDirectoryLabelInstall.Text + "\\serz.exe";
+							process.StartInfo.FileName = this.installDirectoryLabelInstall.Text + "\\serz.exe";
 						}
 						else
 						{
@@ -3809,10 +3808,10 @@ namespace RailSim_Package_Manager
 							this.finishedInfo2.Text = "was not successfully installed - serz.exe could not be located";
 							return;
 						}
-						if (File.Exists(text4))
+						if (File.Exists(xmlFile))
 						{
-							process2.Start();
-							process2.WaitForExit();
+							process.Start();
+							process.WaitForExit();
 						}
 					}
 				}
@@ -3820,16 +3819,16 @@ namespace RailSim_Package_Manager
 				{
 					// With no records left, the .bin named like the XML is deleted. For Routes.xml
 					// this targets Routes.bin, and Routes.xml itself stays as it was.
-					string text5 = uninstallDirectory.Substring(0, uninstallDirectory.Length - 3) + "bin";
-					if (File.Exists(text5))
+					string binFile = xmlFile.Substring(0, xmlFile.Length - 3) + "bin";
+					if (File.Exists(binFile))
 					{
-						File.Delete(text5);
+						File.Delete(binFile);
 					}
 				}
 				// For scenarios, the .xml is always deleted at the end.
-				if (!route && File.Exists(uninstallDirectory))
+				if (!route && File.Exists(xmlFile))
 				{
-					File.Delete(uninstallDirectory);
+					File.Delete(xmlFile);
 				}
 			}
 		}
