@@ -1151,11 +1151,11 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private string getFileName(string line)
 		{
-			string[] array = this.breakDownPath(line);
+			string[] parts = this.breakDownPath(line);
 			string result;
-			if (array.Length > 0)
+			if (parts.Length > 0)
 			{
-				result = array[array.Length - 1];
+				result = parts[parts.Length - 1];
 			}
 			else
 			{
@@ -1289,11 +1289,11 @@ namespace RailSim_Package_Manager
 				this.sourceLabelChooseFile.Text = fileName;
 				// Compares the last four characters case-sensitively, so Route1.RPK fails here
 				// even though the file dialog's filter showed it.
-				string text = fileName.Substring(fileName.Length - 4, 4);
+				string fileType = fileName.Substring(fileName.Length - 4, 4);
 				Console.Write("FileType = ");
-				Console.WriteLine(text);
+				Console.WriteLine(fileType);
 				Console.Write("FileType Test = ");
-				if (text == ".rpk")
+				if (fileType == ".rpk")
 				{
 					this.nextIChoosePackage.Enabled = true;
 					FileInfo fileInfo = new FileInfo(fileName);
@@ -1472,8 +1472,7 @@ namespace RailSim_Package_Manager
 		{
 			Console.WriteLine("Directory Browser Opened");
 			// A cancelled dialog leaves the box and its earlier check result untouched.
-			bool flag = this.iRailSimDirectoryBrowser.ShowDialog() != DialogResult.Cancel;
-			if (flag)
+			if (this.iRailSimDirectoryBrowser.ShowDialog() != DialogResult.Cancel)
 			{
 				string selectedPath = this.iRailSimDirectoryBrowser.SelectedPath;
 				DirectoryInfo dir = new DirectoryInfo(selectedPath);
@@ -1510,7 +1509,7 @@ namespace RailSim_Package_Manager
 			Console.WriteLine("Checking if package is already installed");
 			Console.WriteLine(this.installDirectoryLabelInstall.Text + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION);
 			Console.WriteLine();
-			bool flag = false;
+			bool alreadyInstalled = false;
 			// No info folder means nothing was ever installed here, so the duplicate check is
 			// skipped.
 			if (Directory.Exists(this.installDirectoryLabelInstall.Text + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION))
@@ -1530,11 +1529,11 @@ namespace RailSim_Package_Manager
 					// package as installed. Every log is compared, and one match is enough.
 					if (files[i].Name.Substring(0, files[i].Name.Length - 4).CompareTo(packageName.Substring(0, packageName.Length - 4)) == 0)
 					{
-						flag = true;
+						alreadyInstalled = true;
 					}
 				}
 			}
-			if (flag)
+			if (alreadyInstalled)
 			{
 				this.CurrentInstallingFile.ForeColor = Color.Red;
 				this.CurrentInstallingFile.Text = "THIS PACKAGE IS ALREADY INSTALLED. PLEASE UNINSTALL IT FIRST";
@@ -1789,13 +1788,13 @@ namespace RailSim_Package_Manager
 			DirectoryInfo dir = new DirectoryInfo("c:\\");
 			// A depth limit of 7 with a starting depth of 0 means C:\ and up to five folder levels
 			// below it are listed.
-			FileInfo[] array = this.findRailSimFile(dir, 0, 7);
-			if (array.Length > 0)
+			FileInfo[] railSimFiles = this.findRailSimFile(dir, 0, 7);
+			if (railSimFiles.Length > 0)
 			{
-				FileInfo fileInfo = array[0];
-				if (array.Length > 1)
+				FileInfo fileInfo = railSimFiles[0];
+				if (railSimFiles.Length > 1)
 				{
-					fileInfo = this.getEarliestRailSimFile(array);
+					fileInfo = this.getEarliestRailSimFile(railSimFiles);
 				}
 				this.nextIChooseDirectory.Enabled = true;
 				// Setting the text raises chooseInstallDirectoryTextChanged, which checks the
@@ -1861,7 +1860,7 @@ namespace RailSim_Package_Manager
 			}
 			else
 			{
-				FileInfo[] array = new FileInfo[0];
+				FileInfo[] railSimFiles = new FileInfo[0];
 				// The depth counts the folder being examined, so the first call with 0 treats the
 				// starting folder as depth 1.
 				currentDepth++;
@@ -1881,14 +1880,14 @@ namespace RailSim_Package_Manager
 									{
 										Console.WriteLine("plugins found - checking for GameManager.rsp");
 										Console.WriteLine(directories[j].FullName);
-										FileInfo[] files2 = directories[j].GetFiles();
-										for (int k = 0; k < files2.Length; k++)
+										FileInfo[] pluginFiles = directories[j].GetFiles();
+										for (int k = 0; k < pluginFiles.Length; k++)
 										{
-											if (files2[k].Name == "GameManager.rsp")
+											if (pluginFiles[k].Name == "GameManager.rsp")
 											{
-												array = this.addFile(array, files[i]);
+												railSimFiles = this.addFile(railSimFiles, files[i]);
 												Console.Write("GameManager.rsp found - adding file - ");
-												Console.WriteLine(files2[k].FullName);
+												Console.WriteLine(pluginFiles[k].FullName);
 											}
 										}
 									}
@@ -1896,14 +1895,14 @@ namespace RailSim_Package_Manager
 									{
 										Console.WriteLine("Content found - checking for Routes.xml");
 										Console.WriteLine(directories[j].FullName);
-										FileInfo[] files3 = directories[j].GetFiles();
-										for (int l = 0; l < files3.Length; l++)
+										FileInfo[] contentFiles = directories[j].GetFiles();
+										for (int l = 0; l < contentFiles.Length; l++)
 										{
-											if (files3[l].Name == "Routes.xml")
+											if (contentFiles[l].Name == "Routes.xml")
 											{
-												array = this.addFile(array, files[i]);
+												railSimFiles = this.addFile(railSimFiles, files[i]);
 												Console.Write("Routes.xml found - adding file - ");
-												Console.WriteLine(files3[l].FullName);
+												Console.WriteLine(contentFiles[l].FullName);
 											}
 										}
 									}
@@ -1913,24 +1912,24 @@ namespace RailSim_Package_Manager
 							}
 							Application.DoEvents();
 						}
-						DirectoryInfo[] directories2 = dir.GetDirectories();
+						DirectoryInfo[] subDirectories = dir.GetDirectories();
 						// Only top-level subfolders move the progress bars. Maximum is their
 						// count, one step is taken before the loop, and one more is taken after
 						// each subfolder.
 						if (currentDepth == 1)
 						{
-							this.installDirectorySearchBar.Maximum = directories2.Length;
+							this.installDirectorySearchBar.Maximum = subDirectories.Length;
 							this.installDirectorySearchBar.Step = 1;
 							this.installDirectorySearchBar.PerformStep();
-							this.uninstallDirectorySearchBar.Maximum = directories2.Length;
+							this.uninstallDirectorySearchBar.Maximum = subDirectories.Length;
 							this.uninstallDirectorySearchBar.Step = 1;
 							this.uninstallDirectorySearchBar.PerformStep();
 						}
-						for (int m = 0; m < directories2.Length; m++)
+						for (int m = 0; m < subDirectories.Length; m++)
 						{
 							// Results from each subtree are appended in the order in which the
 							// folders are listed.
-							array = this.addFileList(array, this.findRailSimFile(directories2[m], currentDepth, depthLimit));
+							railSimFiles = this.addFileList(railSimFiles, this.findRailSimFile(subDirectories[m], currentDepth, depthLimit));
 							if (currentDepth == 1)
 							{
 								this.installDirectorySearchBar.PerformStep();
@@ -1952,7 +1951,7 @@ namespace RailSim_Package_Manager
 				}
 				// allowAutoSearch is read again after the walk, so a false value at this point
 				// discards everything that was found.
-				result = (this.allowAutoSearch ? array : new FileInfo[0]);
+				result = (this.allowAutoSearch ? railSimFiles : new FileInfo[0]);
 			}
 			return result;
 		}
@@ -3076,11 +3075,10 @@ namespace RailSim_Package_Manager
 		private void ufcRailSimDirectorySelectClick(object sender, EventArgs e)
 		{
 			Console.WriteLine("Directory Browser Opened");
-			bool flag = this.iRailSimDirectoryBrowser.ShowDialog() != DialogResult.Cancel;
-			if (flag)
+			if (this.iRailSimDirectoryBrowser.ShowDialog() != DialogResult.Cancel)
 			{
 				string selectedPath = this.iRailSimDirectoryBrowser.SelectedPath;
-				bool flag2 = false;
+				bool foundRoutesOrGM = false;
 				DirectoryInfo directoryInfo = new DirectoryInfo(selectedPath);
 				DirectoryInfo[] directories = directoryInfo.GetDirectories();
 				for (int i = 0; i < directories.Length; i++)
@@ -3094,7 +3092,7 @@ namespace RailSim_Package_Manager
 						{
 							if (files[j].Name == "GameManager.rsp")
 							{
-								flag2 = true;
+								foundRoutesOrGM = true;
 								break;
 							}
 						}
@@ -3103,18 +3101,18 @@ namespace RailSim_Package_Manager
 					{
 						Console.WriteLine("Content found - checking for Routes.xml");
 						Console.WriteLine(directories[i].FullName);
-						FileInfo[] files2 = directories[i].GetFiles();
-						for (int k = 0; k < files2.Length; k++)
+						FileInfo[] contentFiles = directories[i].GetFiles();
+						for (int k = 0; k < contentFiles.Length; k++)
 						{
-							if (files2[k].Name == "Routes.xml")
+							if (contentFiles[k].Name == "Routes.xml")
 							{
-								flag2 = true;
+								foundRoutesOrGM = true;
 								break;
 							}
 						}
 					}
 				}
-				if (flag2)
+				if (foundRoutesOrGM)
 				{
 					this.uninstallDirectoryLabelInstall.Text = selectedPath;
 					Console.WriteLine();
@@ -3328,7 +3326,7 @@ namespace RailSim_Package_Manager
 			{
 				DirectoryInfo directoryInfo = new DirectoryInfo(this.uninstallDirectoryLabelInstall.Text + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION);
 				FileInfo[] files = directoryInfo.GetFiles();
-				FileInfo[] array = new FileInfo[0];
+				FileInfo[] logFiles = new FileInfo[0];
 				Console.WriteLine("scanning list");
 				for (int i = 0; i < files.Length; i++)
 				{
@@ -3339,11 +3337,11 @@ namespace RailSim_Package_Manager
 						// listed.
 						if (files[i].Name.Substring(files[i].Name.Length - 4, 4).CompareTo(UNINSTALL_FILE_EXTENSION) == 0)
 						{
-							array = this.addFile(array, files[i]);
+							logFiles = this.addFile(logFiles, files[i]);
 						}
 					}
 				}
-				this.uninstallPackagesListBox.Items.AddRange(array);
+				this.uninstallPackagesListBox.Items.AddRange(logFiles);
 			}
 			else
 			{
@@ -3359,20 +3357,20 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private void uninstallPackageListChecked(object sender, ItemCheckEventArgs e)
 		{
-			int num = this.uninstallPackagesListBox.CheckedItems.Count;
+			int checkedCount = this.uninstallPackagesListBox.CheckedItems.Count;
 			Console.WriteLine(e.CurrentValue.ToString());
 			if (e.CurrentValue.ToString() == "Checked")
 			{
 				Console.WriteLine("checked");
-				num--;
+				checkedCount--;
 			}
 			else
 			{
 				Console.WriteLine("unchecked");
-				num++;
+				checkedCount++;
 			}
-			Console.WriteLine(num);
-			if (num > 0)
+			Console.WriteLine(checkedCount);
+			if (checkedCount > 0)
 			{
 				this.nextUBrowsePackages.Enabled = true;
 			}
@@ -3936,20 +3934,20 @@ namespace RailSim_Package_Manager
 		/// </summary>
 		private string removeEXE(string path)
 		{
-			string[] array = this.breakDownPath(path);
-			string text = "";
+			string[] parts = this.breakDownPath(path);
+			string folder = "";
 			if (path.Length > 0)
 			{
-				for (int i = 0; i < array.Length - 1; i++)
+				for (int i = 0; i < parts.Length - 1; i++)
 				{
-					text += array[i];
-					if (i < array.Length - 2)
+					folder += parts[i];
+					if (i < parts.Length - 2)
 					{
-						text += "\\";
+						folder += "\\";
 					}
 				}
 			}
-			return text;
+			return folder;
 		}
 		
 		/// <summary>
@@ -3974,20 +3972,20 @@ namespace RailSim_Package_Manager
 		private static bool ValidateXMLFromString(string sourceString, eSchema schema)
 		{
 			// Renaming the root puts it into the namespace that the same tag binds to d:.
-			string text = sourceString.Replace("<cRecordSet xmlns", "<d:cRecordSet xmlns");
-			text = text.Replace("</cRecordSet>", "</d:cRecordSet>");
-			if (text.IndexOf("<d:cRecordSet xmlns") == -1)
+			string xml = sourceString.Replace("<cRecordSet xmlns", "<d:cRecordSet xmlns");
+			xml = xml.Replace("</cRecordSet>", "</d:cRecordSet>");
+			if (xml.IndexOf("<d:cRecordSet xmlns") == -1)
 			{
-				text = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" + "<d:cRecordSet xmlns:d=\"http://www.kuju.com/TnT/2003/Delta\" d:version=\"1.0\" d:id=\"1\">\r\n" + "\t<Record>\r\n" + text + "\t</Record>\r\n" + "</d:cRecordSet>\r\n";
+				xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" + "<d:cRecordSet xmlns:d=\"http://www.kuju.com/TnT/2003/Delta\" d:version=\"1.0\" d:id=\"1\">\r\n" + "\t<Record>\r\n" + xml + "\t</Record>\r\n" + "</d:cRecordSet>\r\n";
 			}
-			StringReader readerSchema = new StringReader(text);
+			StringReader documentReader = new StringReader(xml);
 			XmlDocument xmlDocument = new XmlDocument();
 			// Reset before each run. XMLValidationEvent clears it for each schema error or warning
 			// reported.
 			Form1.sXMLIsValid = true;
 			try
 			{
-				xmlDocument.Load(readerSchema);
+				xmlDocument.Load(documentReader);
 			}
 			catch (XmlException ex)
 			{
@@ -3995,12 +3993,11 @@ namespace RailSim_Package_Manager
 				Form1.sXMLIsValid = false;
 			}
 			// The schema check runs only for routesXSL, and only if the text parsed.
-			bool flag = Form1.sXMLIsValid && schema == eSchema.routesXSL;
-			if (flag)
+			if (Form1.sXMLIsValid && schema == eSchema.routesXSL)
 			{
 				StringReader input = new StringReader(Resources.Routes);
-				XmlReader value = XmlReader.Create(input);
-				xmlDocument.Schemas.Add(null, value);
+				XmlReader schemaReader = XmlReader.Create(input);
+				xmlDocument.Schemas.Add(null, schemaReader);
 				xmlDocument.Validate(new ValidationEventHandler(Form1.XMLValidationEvent));
 			}
 			return Form1.sXMLIsValid;
@@ -4044,8 +4041,7 @@ namespace RailSim_Package_Manager
 		public Form1(string[] args, bool noButtons)
 		{
 			this.currentDirectory = this.removeEXE(System.Windows.Forms.Application.ExecutablePath);
-			bool flag = args.Length > 0;
-			if (flag)
+			if (args.Length > 0)
 			{
                 if (args.Length == 1 && args[0] == "-Uninstall")
                 {
@@ -4064,8 +4060,7 @@ namespace RailSim_Package_Manager
 		
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
