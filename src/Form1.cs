@@ -2236,7 +2236,7 @@ namespace RailSim_Package_Manager
 			}
 
             // Create the uninstall information file
-            StreamWriter installInformationFile = new StreamWriter(installDestination + "\\PackageUninstallInfo\\" + installInformationFileName, false, Encoding.Unicode);
+            StreamWriter installInformationFile = new StreamWriter(installDestination + PACKAGE_UNINSTALL_INFORMATION_FOLDER_EXTENSION + "\\" + installInformationFileName, false, Encoding.Unicode);
 
             // Open the RPK File
 			bool flag = false;
